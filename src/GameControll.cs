@@ -1458,11 +1458,9 @@ public class GameControll : MonoBehaviour
 
 
         persScr.pers.transform.GetChild(0).GetComponent<SpriteRenderer>().enabled = false;
-        // The condition depends on ij, but the body hides child 0 each time. If there are fewer
-        // than three children, nothing runs.
         for (int ij = 2; ij < persScr.pers.transform.GetChild(0).childCount; ij++)
         {
-            persScr.pers.transform.GetChild(0).gameObject.SetActive(false);
+            persScr.pers.transform.GetChild(0).GetChild(ij).gameObject.SetActive(false);
         }
     }
 

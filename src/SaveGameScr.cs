@@ -29,9 +29,8 @@ public class SaveGameScr : MonoBehaviour
         PlayerPrefs.SetInt("addOn", GD.addOn);
         PlayerPrefs.SetInt("showRate", GD.showRate);
         PlayerPrefs.SetInt("sndOn", GD.sndOn);
-        // The coefficients are truncated to whole numbers before saving.
-        PlayerPrefs.SetFloat("realManevrCoef", (float)(int)GD.realManevrCoef);
-        PlayerPrefs.SetFloat("realSpeedCoef", (float)(int)GD.realSpeedCoef);
+        PlayerPrefs.SetFloat("realManevrCoef", GD.realManevrCoef);
+        PlayerPrefs.SetFloat("realSpeedCoef", GD.realSpeedCoef);
         // -1 means no value set; the base value from GameControll is stored instead.
         if (GD.thorns == -1)
         {

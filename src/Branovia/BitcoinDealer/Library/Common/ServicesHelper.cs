@@ -54,7 +54,7 @@ namespace Branovia.BitcoinDealer.Library.Common
             }
             if (NPBinding.GameServices.LocalUser.IsAuthenticated)
             {
-                OnSignInChanged(true);
+                OnSignInChanged?.Invoke(true);
                 completedHandler(true);
             }
             else
@@ -62,7 +62,7 @@ namespace Branovia.BitcoinDealer.Library.Common
                 NPBinding.GameServices.LocalUser.Authenticate((success, error) =>
                 {
                     if(success) {
-                        OnSignInChanged(true);
+                        OnSignInChanged?.Invoke(true);
                     }
                     completedHandler(success);
 
@@ -81,7 +81,7 @@ namespace Branovia.BitcoinDealer.Library.Common
             }
             if (!NPBinding.GameServices.LocalUser.IsAuthenticated)
             {
-                OnSignInChanged(false);
+                OnSignInChanged?.Invoke(false);
                 completedHandler(true);
                 return;
             }
@@ -89,7 +89,7 @@ namespace Branovia.BitcoinDealer.Library.Common
             {
                 if (success)
                 {
-                    OnSignInChanged(false);
+                    OnSignInChanged?.Invoke(false);
                 }
                 completedHandler(success);
 
