@@ -24,8 +24,11 @@ namespace UnityEngine {
 
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Empties the scene and the engine's clocks, as a fresh start of the player.</summary>
+        /// <summary>Unloads the scene (OnDisable on its scripts) and sets the clocks back, as a fresh start.</summary>
         public static void Reset() {
+            foreach (Component component in Running(null)) {
+                Call(component, "OnDisable");
+            }
             objects.Clear();
             registered.Clear();
             loaded = false;
