@@ -120,12 +120,13 @@ public class RuleTests : GameTest {
 
     [Fact]
     public void TrapsOutOfViewAreReshuffledAndTheOnesInViewKept() {
-        Start(Calm);
+        Start(Still);
         Run("wait 0.05");
         for (int slot = 1; slot <= 16; slot++) {
             Pers.DestroyTrapNum(slot);
         }
-        Pers.ChangeBlockPics();
+        Pers.pers.transform.position = new Vector2(Pers.pers.transform.position.x + 2999f, Pers.pers.transform.position.y);
+        Run("wait 0.05");
         Vector2 cam = Camera.main.transform.position;
         for (int tile = 0; tile < 4; tile++) {
             for (int slot = 1; slot <= 16; slot++) {
