@@ -31,12 +31,10 @@ namespace UnityEngine {
             return clone;
         }
 
-        public static void Destroy(Object obj) {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null) {
-                EngineHost.Unregister(go);
-                go.transform.SetParent(null);
-            }
+        /// <summary>Takes the object and its children out of the scene.</summary>
+        public static void Destroy(GameObject go) {
+            EngineHost.Unregister(go);
+            go.transform.SetParent(null);
         }
 
         static GameObject Copy(GameObject source, Transform parent, Dictionary<Object, Object> map) {
