@@ -1473,6 +1473,10 @@ public class GameControll : MonoBehaviour
         curLocation = "end";
 
 
+        if (curPoints > GD.maxPoints)
+        {
+            GD.maxPoints = curPoints;
+        }
         // Coins are credited at once. The animated count in Update only changes curMoney for
         // display. saveMoneyToRemove records the same amount so that continuing after a video can
         // take it back.
@@ -1495,10 +1499,6 @@ public class GameControll : MonoBehaviour
 
 
         uiObjects[18].transform.GetChild(6).GetChild(1).GetComponent<TextMeshProUGUI>().text = "" + curPoints;
-        if (curPoints > GD.maxPoints)
-        {
-            GD.maxPoints = curPoints;
-        }
         savePoints = curPoints;
         saveLevel = curLevel;
         saveCollectedMoney = Mathf.FloorToInt(curMoney);

@@ -131,6 +131,8 @@ public class JobTests : GameTest {
         int points = int.Parse(Text(18, 6, 1));
         Assert.Equal(points / 2, GD.money);
         Assert.Contains("money\t" + points / 2, File.ReadAllText(prefs));
+        Assert.True(points > 0);
+        Assert.Contains("maxPoints\t" + points + "\n", File.ReadAllText(prefs));
         Assert.Equal(points, GD.maxPoints);
         Assert.Equal("Points", Text(18, 6, 4));
         Run("wait 3");
