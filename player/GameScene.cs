@@ -5,6 +5,7 @@ using Branovia.BitcoinDealer.Library.Common;
 using CnControls;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using VoxelBusters.NativePlugins;
 
@@ -246,6 +247,7 @@ public class GameScene {
         ui[14].GetComponent<Image>().sprite = new Sprite("joystick_area");
         ui[15] = Ui("thornBut", canvas, 620, 250, typeof(Button), typeof(Image));
         ui[15].GetComponent<Image>().sprite = new Sprite("btn_thorns");
+        ui[15].GetComponent<Button>().onClick.AddListener(game.StartWeapon);
         Icon("icon", ui[15], "icon_thorn");
         Icon("reloadBar", ui[15], "reload_fill");
         Icon("frame", ui[15], "thorn_frame");
@@ -260,10 +262,10 @@ public class GameScene {
         Icon("soundBut", ui[17], null);
         ui[18] = Ui("results", canvas, 360, 640);
         Icon("restartBut", ui[18], "btn_restart");
-        Icon("continueBut", ui[18], "btn_continue_video").AddComponent<Button>();
+        Icon("continueBut", ui[18], "btn_continue_video").AddComponent<Button>().onClick.AddListener(game.ShowVideoToContinue);
         Icon("menuBut", ui[18], "btn_menu");
         Icon("ratingBut", ui[18], "btn_rating");
-        Icon("noAdsBut", ui[18], "btn_no_ads").AddComponent<Button>();
+        Icon("noAdsBut", ui[18], "btn_no_ads").AddComponent<Button>().onClick.AddListener(game.NoAddAtEndGame);
         Icon("shopBut", ui[18], "btn_shop");
         GameObject table = Ui("table", ui[18], 360, 800);
         Icon("coinIcon", table, "icon_coin");
@@ -298,7 +300,7 @@ public class GameScene {
         shop.butPics = Pics("btn_buy", "btn_equipped", "btn_equip");
         for (int i = 0; i < game.persPrefs.Length; i++) {
             GameObject item = Ui("bike item " + i, shop.itemCont, 0, 820, typeof(ItemScr));
-            item.GetComponent<ItemScr>().uiObjects = new[] { Icon("pic", item, null), Label("manoeuvre", item).gameObject, Label("speed", item).gameObject, ItemButton(item) };
+            item.GetComponent<ItemScr>().uiObjects = new[] { Icon("pic", item, null), Label("manoeuvre", item).gameObject, Label("speed", item).gameObject, ItemButton(item, item.GetComponent<ItemScr>().PressBut) };
         }
 
         ShopScr2 shop2 = ui[11].GetComponent<ShopScr2>();
@@ -311,14 +313,14 @@ public class GameScene {
         for (int i = 0; i < game.realShopItems.itemParam.Length; i++) {
             game.realShopItems.itemParam[i].pic = new Sprite("real_" + game.realShopItems.itemParam[i].sku);
             GameObject item = Ui("real item " + i, shop2.itemCont, 0, 300, typeof(ItemScr2));
-            item.GetComponent<ItemScr2>().uiObjects = new[] { Icon("pic", item, null), Label("name", item).gameObject, ItemButton(item) };
+            item.GetComponent<ItemScr2>().uiObjects = new[] { Icon("pic", item, null), Label("name", item).gameObject, ItemButton(item, item.GetComponent<ItemScr2>().PressBut) };
         }
         return ui;
     }
 
-    static GameObject ItemButton(GameObject item) {
+    static GameObject ItemButton(GameObject item, UnityAction press) {
         GameObject button = Icon("button", item, null);
-        button.AddComponent<Button>();
+        button.AddComponent<Button>().onClick.AddListener(press);
         Label("state", button);
         Label("price", Icon("priceTag", button, "price_tag"));
         return button;

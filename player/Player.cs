@@ -100,7 +100,8 @@ public class Player {
 
     // What a button's On Click does: the public method on the n-th active object with that
     // component. n may be left out; when the method takes as many values as follow, they are all
-    // its arguments.
+    // its arguments. Where buttons call that method, one of them is pressed, and only if it is on
+    // screen and switched on.
     string Tap(string target, List<string> values) {
         string[] name = target.Split('.');
         Type type = typeof(GameControll).Assembly.GetTypes().FirstOrDefault(t => t.Name == name[0]) ?? throw new ArgumentException("no component " + name[0]);
@@ -116,8 +117,26 @@ public class Player {
         object[] args = method.GetParameters().Select(p => typeof(Delegate).IsAssignableFrom(p.ParameterType)
             ? Delegate.CreateDelegate(p.ParameterType, typeof(Player), "Completed")
             : next < values.Count ? Convert.ChangeType(values[next++], p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
-        object result = method.Invoke(Find(name[0], n), args);
+        Component component = Find(name[0], n);
+        List<Button> buttons = scene.game.uiObjects.SelectMany(ui => Buttons(ui.transform, component, name[1])).ToList();
+        if (buttons.Count > 0) {
+            Button button = buttons.FirstOrDefault(b => b.gameObject.activeInHierarchy && b.enabled);
+            if (button == null) {
+                return target + ": its button is " + (buttons.Any(b => b.gameObject.activeInHierarchy) ? "off" : "not on screen") + "\n";
+            }
+            button.onClick.Invoke();
+            return "";
+        }
+        object result = method.Invoke(component, args);
         return method.ReturnType == typeof(void) ? "" : target + " returned " + result + "\n";
+    }
+
+    // The buttons at or under node whose On Click calls the method on that component.
+    static IEnumerable<Button> Buttons(Transform node, Component target, string method) {
+        Button button = node.GetComponent<Button>();
+        bool calls = button != null && Enumerable.Range(0, button.onClick.GetPersistentEventCount())
+            .Any(i => button.onClick.GetPersistentTarget(i) == target && button.onClick.GetPersistentMethodName(i) == method);
+        return Enumerable.Range(0, node.childCount).SelectMany(i => Buttons(node.GetChild(i), target, method)).Concat(calls ? new[] { button } : new Button[0]);
     }
 
     static ParameterInfo[] Values(MethodInfo method) {

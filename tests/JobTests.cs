@@ -104,6 +104,7 @@ public class JobTests : GameTest {
         Assert.Contains("thornBut: [btn_thorns] ", Run("tap GameControll.PressStartGame"));
         string screen = Run("tap GameControll.StartWeapon");
         Assert.Contains("thornBut: [btn_thorns off]", screen);
+        Assert.Contains("GameControll.StartWeapon: its button is off", Run("tap GameControll.StartWeapon"));
         Assert.Equal("2", Text(15, 4));
         Assert.Contains("thorns flying 3", Run("wait 1"));
         Assert.Contains("thornBut: [btn_thorns] ", Run("wait 2.1"));
@@ -219,16 +220,17 @@ public class JobTests : GameTest {
 
     [Fact]
     public void TheRealMoneyShopGrantsNothingUnpaidAndTheBoostWhenPaid() {
-        Start();
+        Start(s => { Calm(s); s.game.gameTimeSec = 3; });
+        PlayRun(true);
+        Assert.Contains("purchaseDetails: [window] [btn_yes] [btn_no] No ads", Run("tap GameControll.NoAddAtEndGame"));
+        Assert.DoesNotContain("purchaseDetails:", Run("tap GameControll.CloseRealItemListWind"));
+        Assert.Equal(1, GD.addOn);
         Run("tap GameControll.PressOpenShop");
         Assert.Contains("purchaseDetails: [window] [btn_yes] [btn_no] Higher speed <size=130%>Buy?", Run("tap ItemScr2.PressBut 1"));
         string output = Run("tap GameControll.AgreeBuyRealItem");
         Assert.Contains("speed_boost, FAILED", output);
         Assert.DoesNotContain("purchaseDetails:", output);
         Assert.Equal(0f, GD.realSpeedCoef);
-        Assert.Contains("purchaseDetails: [window] [btn_yes] [btn_no] No ads", Run("tap GameControll.NoAddAtEndGame"));
-        Assert.DoesNotContain("purchaseDetails:", Run("tap GameControll.CloseRealItemListWind"));
-        Assert.Equal(1, GD.addOn);
 
         NPBinding.Billing.SetPaying(true);
         Run("tap ItemScr2.PressBut 1");

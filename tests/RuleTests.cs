@@ -254,6 +254,10 @@ public class RuleTests : GameTest {
         Assert.True(Points() >= points);
         Assert.Equal(0, GD.money);
         Assert.Contains("[btn_continue_video off]", Run("wait 6"));
+        string refused = Run("tap GameControll.ShowVideoToContinue") + Run("wait 1");
+        Assert.Contains("its button is off", refused);
+        Assert.DoesNotContain("rewarded video", refused);
+        Assert.DoesNotContain("hud:", refused);
     }
 
     [Fact]

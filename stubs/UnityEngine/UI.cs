@@ -4,9 +4,41 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events {
+    public delegate void UnityAction();
+
     public delegate void UnityAction<T0>(T0 arg0);
 
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    /// <summary>
+    /// The listeners that the scene gives stand for those set in the inspector, so they can be
+    /// read back as persistent ones.
+    /// </summary>
+    public class UnityEvent {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) {
+            listeners.Add(call);
+        }
+
+        public int GetPersistentEventCount() {
+            return listeners.Count;
+        }
+
+        public Object GetPersistentTarget(int index) {
+            return listeners[index].Target as Object;
+        }
+
+        public string GetPersistentMethodName(int index) {
+            return listeners[index].Method.Name;
+        }
+
+        public void Invoke() {
+            foreach (UnityAction call in listeners.ToArray()) {
+                call();
+            }
+        }
+    }
 
     public class UnityEvent<T0> {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
@@ -53,6 +85,10 @@ namespace UnityEngine.UI {
     }
 
     public class Button : Behaviour {
+        public class ButtonClickedEvent : UnityEvent {
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
     public class ScrollRect : Behaviour {
