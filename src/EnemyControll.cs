@@ -71,8 +71,10 @@ public class EnemyControll : MonoBehaviour {
 		if(st && soundsOn){
 			upc.sounds[0].Pause();	
 			sndPause[0]=true;
-			upc.sounds[1].Pause();	
-			sndPause[1]=true;
+			if(upc.sounds[1].isPlaying){
+				upc.sounds[1].Pause();	
+				sndPause[1]=true;
+			}
 			upc.sounds[2].Pause();	
 			sndPause[2]=true;
 		}else if(soundsOn && GD.sndOn==1){
@@ -107,7 +109,7 @@ public class EnemyControll : MonoBehaviour {
 		sndPause[1]=false;
 		sndPause[2]=false;		
 		soundsOn = true;
-		// Starting paused lets a later PauseSounds(false) restore all three sources.
+		// Starting paused lets a later PauseSounds(false) restore the sources that were playing.
 		if(GD.sndOn == 0)PauseSounds(true);
 	}
 	
@@ -158,7 +160,7 @@ public class EnemyControll : MonoBehaviour {
 				
 				if(tarPic!=0 &&soundsOn && !upc.sounds[1].isPlaying && GD.sndOn == 1){
 					upc.sounds[1].Play();							
-				}else if(soundsOn && upc.sounds[1].isPlaying){					
+				}else if(tarPic==0 && soundsOn && upc.sounds[1].isPlaying){					
 					upc.sounds[1].Stop();							
 				}									
 			}

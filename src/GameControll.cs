@@ -505,7 +505,7 @@ public class GameControll : MonoBehaviour
                     // collide, both die and both are scored.
                     for (uJ = uI + 1; uJ < enemyActive.Count; uJ++)
                     {
-                        if (enemyActive[uJ].GetComponent<EnemyControll>().death == false)
+                        if (enemyActive[uI].GetComponent<EnemyControll>().death == false && enemyActive[uJ].GetComponent<EnemyControll>().death == false)
                         {
                             if (Vector2.Distance(enemyActive[uI].GetComponent<EnemyControll>().enemyPic.transform.position, enemyActive[uJ].GetComponent<EnemyControll>().enemyPic.transform.position) <= distanceToHit)
                             {
@@ -1622,7 +1622,7 @@ public class GameControll : MonoBehaviour
 
 
         curWeaponReloadTime = weaponReloadTime;
-        TurnOnOffWeaponBut(true);
+        TurnOnOffWeaponBut(GD.thorns > 0);
         startCreateWeapon = false;
         persDeath = false;
         curCreateEnemyTimer = createTimerForFirstEnemy;
@@ -2343,6 +2343,7 @@ public class GameControll : MonoBehaviour
         AddPoints(savePoints, true);
         ChangeLevel(saveLevel, true);
         curMoney = saveCollectedMoney;
+        uiObjects[13].transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "" + Mathf.FloorToInt(curMoney);
         // Undoes the end-of-game credit from EndGame, because the resumed run will credit its
         // points again when it ends. This must follow PressRestartGame, since ReloadGame resets
         // the points, the level and curMoney.

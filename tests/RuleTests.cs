@@ -179,6 +179,9 @@ public class RuleTests : GameTest {
         Run("tap GameControll.PressStartGame");
         Run("tap GameControll.StartWeapon");
         Assert.Contains("thornBut: [btn_thorns off] [icon_thorn] [reload_fill 0%] [thorn_frame] [count_back] 0", Run("wait 4"));
+        Assert.Contains("thornBut: [btn_thorns off]", Run("tap GameControll.PressRestartGame"));
+        Assert.Contains("GameControll.StartWeapon: its button is off", Run("tap GameControll.StartWeapon"));
+        Assert.Equal(0, GD.thorns);
     }
 
     [Theory]
